@@ -244,7 +244,7 @@ namespace LANNOLOR.Services.Provider.GeoAPI
 
         private static Position _PointFromGeometry(IPoint point)
         {
-            if (point.Coordinates.Length == 3)
+            if (!double.IsNaN(point.Z))
                 return new Position(point.X, point.Y, point.Z);
 
             return new Position(point.X, point.Y);

@@ -10,13 +10,15 @@ using NtsIO = NetTopologySuite.IO;
 public class GeometryTests
 {
     [Fact]
-    public void FromWkbGivesAPolygonShellFirstThenItsHole()
+    public void FromWkbGivesAPolygonShellFirstThenItsHoleAndAPointItsOptionalZ()
     {
         var polygon = (Polygon)Geometry.FromWkb(Wkb("POLYGON ((0 0, 10 0, 10 10, 0 0), (2 1, 8 1, 8 7, 2 1))"));
 
         Assert.Equal(2, polygon.Coordinates.Count);
         Assert.Equal(10, polygon.Coordinates[0][1].X);
         Assert.Equal(7, polygon.Coordinates[1][2].Y);
+        Assert.Equal(3, ((Point)Geometry.FromWkb(Wkb("POINT Z (1 2 3)"))).Coordinates.Z);
+        Assert.Null(((Point)Geometry.FromWkb(Wkb("POINT (1 2)"))).Coordinates.Z);
     }
 
     [Fact]
@@ -81,7 +83,7 @@ public class GeometryTests
 
     private static byte[] Wkb(string wkt)
     {
-        return new NtsIO.WKBWriter().Write(new NtsIO.WKTReader().Read(wkt));
+        return new NtsIO.WKBWriter(NtsIO.ByteOrder.LittleEndian, false, true).Write(new NtsIO.WKTReader().Read(wkt));
     }
 
     private static string Wkt(byte[] wkb)
