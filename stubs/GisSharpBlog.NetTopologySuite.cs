@@ -46,7 +46,6 @@ namespace GisSharpBlog.NetTopologySuite.Geometries
         internal static Geometry Wrap(Nts.Geometry geometry) => geometry switch
         {
             Nts.Point point => new Point(point),
-            Nts.LinearRing ring => new LinearRing(ring),
             Nts.LineString line => new LineString(line),
             Nts.Polygon polygon => new Polygon(polygon),
             Nts.MultiPoint points => new MultiPoint(points),
