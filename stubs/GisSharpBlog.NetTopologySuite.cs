@@ -140,7 +140,7 @@ namespace GisSharpBlog.NetTopologySuite.Geometries
 
         public IPoint CreatePoint(ICoordinate coordinate) => new Point(_factory.CreatePoint(new Nts.Coordinate(coordinate.X, coordinate.Y)));
 
-        public ILineString CreateLineString(ICoordinate[] coordinates) => new LineString(_factory.CreateLineString(Geometry.Unwrap(coordinates)));
+        public ILineString CreateLineString(ICoordinate[] coordinates) => new LineString(coordinates);
 
         public IPolygon CreatePolygon(ILinearRing shell, ILinearRing[] holes) => new Polygon(_factory.CreatePolygon(Geometry.Unwrap<Nts.LinearRing>(shell), holes.Select(Geometry.Unwrap<Nts.LinearRing>).ToArray()));
 
