@@ -51,12 +51,12 @@ namespace LANNOLOR.Services.Provider.GeoAPI
 
                 foreach (ILineString hole in ((IPolygon)g).Holes)
                 {
-                    List<LANNOLOR.Services.GIS.Position> holes = new List<LANNOLOR.Services.GIS.Position>();
+                    List<LANNOLOR.Services.GIS.Position> holePositions = new List<LANNOLOR.Services.GIS.Position>();
                     foreach (ICoordinate coordinate in hole.Coordinates)
                     {
-                        holes.Add(new LANNOLOR.Services.GIS.Position(coordinate.X, coordinate.Y));
+                        holePositions.Add(new LANNOLOR.Services.GIS.Position(coordinate.X, coordinate.Y));
                     }
-                    ((Polygon)geometry).Coordinates.Add(holes);
+                    ((Polygon)geometry).Coordinates.Add(holePositions);
                 }
             }
             else if (g is IMultiPoint)
@@ -79,30 +79,30 @@ namespace LANNOLOR.Services.Provider.GeoAPI
             else if (g is IMultiPolygon)
             {
                 geometry = new MultiPolygon();
-                foreach (IPolygon multipolygon in ((IMultiPolygon)g).Geometries)
+                foreach (IPolygon polygon in ((IMultiPolygon)g).Geometries)
                 {
                     List<List<Position>> lines = new List<List<Position>>();
-                    List<Position> polygonLines = new List<Position>();
+                    List<Position> shellPositions = new List<Position>();
 
-                    foreach (ICoordinate coordinate in multipolygon.Shell.Coordinates)
+                    foreach (ICoordinate coordinate in polygon.Shell.Coordinates)
                     {
-                        polygonLines.Add(new LANNOLOR.Services.GIS.Position(coordinate.X, coordinate.Y));
+                        shellPositions.Add(new LANNOLOR.Services.GIS.Position(coordinate.X, coordinate.Y));
                     }
-                    lines.Add(polygonLines);
+                    lines.Add(shellPositions);
 
                     // Unlike the single Polygon branch, a hole whose end differs from its start is
                     // dropped here.
-                    foreach (ILineString hole in multipolygon.Holes)
+                    foreach (ILineString hole in polygon.Holes)
                     {
                         //If hole is a closed loop, add to the coordinate list
                         if (hole.StartPoint.Equals(hole.EndPoint))
                         {
-                            List<Position> holes = new List<Position>();
+                            List<Position> holePositions = new List<Position>();
                             foreach (ICoordinate coordinate in hole.Coordinates)
                             {
-                                holes.Add(new LANNOLOR.Services.GIS.Position(coordinate.X, coordinate.Y));
+                                holePositions.Add(new LANNOLOR.Services.GIS.Position(coordinate.X, coordinate.Y));
                             }
-                            lines.Add(holes);
+                            lines.Add(holePositions);
                         }
                     }
                     ((MultiPolygon)geometry).Coordinates.Add(lines);
