@@ -144,11 +144,9 @@ namespace LANNOLOR.Services.Provider.GeoAPI
         /// </summary>
         public static Byte[] ToWkb(this LANNOLOR.Services.GIS.IGeometry geometry)
         {
-            var geoType = geometry.Type;
-
             Byte[] result;
 
-            switch (geoType)
+            switch (geometry.Type)
             {
                 case "Point":
                     // Only X and Y are written, so Position(1, 2, 3) comes out as the 2D point (1,
